@@ -156,11 +156,12 @@ public class GameManager : MonoBehaviour
             currentWaves.Add(t.gameObject);
         }
         
-        // Destroyed waves skip NotifyWaveDestruction, so the spawner's count of live waves is not
-        // lowered here.
+        // Each destroyed wave is reported to the spawner, as a wave's own end reports it, so its
+        // count of live waves starts the next round at zero.
         for (int x = 0; x < currentWaves.Count; x++)
         {
             var b = currentWaves[x];
+            WaveSpawner.GetComponent<WaveSpawner>().NotifyWaveDestruction();
             Destroy(b);
         }
 

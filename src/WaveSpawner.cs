@@ -33,7 +33,7 @@ public class WaveSpawner : MonoBehaviour
     void SpawnWaveLogic()
     {
         // At most maximumWavesAtTime waves at once, one per spawnDelay seconds; the count drops
-        // only when a wave reports its own destruction.
+        // when a wave ends its life or Reset removes it.
         if (spawnedWaves < maximumWavesAtTime)
         {
             if (Time.time - lastWaveSpawned >= spawnDelay)

@@ -53,4 +53,22 @@ public class GameTests
         Assert.True(game.ResetButton.gameObject.activeSelf && game.ResetButton.interactable);
         Assert.True(game.WaveSpawner.activeSelf);
     }
+
+    [Fact]
+    public void NextRoundAfterResetGetsNewWaves()
+    {
+        var scene = Launch();
+        var waves = scene.Game.WaveSpawner.transform;
+        var spawner = waves.GetComponent<WaveSpawner>();
+        spawner.maximumWavesAtTime = 2;
+        Run(spawner.spawnDelay * 2 + 0.1f);
+        Assert.Equal(2, waves.childCount);
+
+        scene.Game.ResetGame();
+        Engine.Step(Frame);
+        scene.Play.OnPlay();
+        scene.Game.StartGame();
+        Run(spawner.spawnDelay);
+        Assert.Equal(1, waves.childCount);
+    }
 }
