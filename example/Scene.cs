@@ -65,7 +65,7 @@ public class Scene
                 var chunk = Make(fore ? "Fore wave" : "Back wave", scene.Sea, i * (fore ? 23.64f : 23.68f), fore ? -1 : -0.5f);
                 var background = chunk.AddComponent<BackgroundWave>();
                 background.foreWave = fore;
-                background.waveMaxHeight = 0.01f;
+                background.waveMaxHeight = 0.5f;
                 chunk.AddComponent<WaveHorizontalMovement>();
             }
         }

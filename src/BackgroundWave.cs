@@ -38,13 +38,13 @@ public class BackgroundWave : MonoBehaviour
     void RecycleWaveChunk()
     {
         var pos = transform.position;
-        // Chunks more than two spawn offsets behind the boat (about 47 units) jump five offsets
+        // Chunks more than three spawn offsets behind the boat (about 71 units) jump five offsets
         // ahead, and the mirror case jumps back, so a fixed set of chunks keeps covering the view.
-        if (pos.x <= PlayerBoat.Instance.transform.position.x + 2*leftSpawnPoint.x)
+        if (pos.x <= PlayerBoat.Instance.transform.position.x + 3*leftSpawnPoint.x)
         {
             this.transform.position += 5 * rightSpawnPoint;
         }
-        else if (pos.x >= PlayerBoat.Instance.transform.position.x + 2*rightSpawnPoint.x)
+        else if (pos.x >= PlayerBoat.Instance.transform.position.x + 3*rightSpawnPoint.x)
         {
             this.transform.position += 5 * leftSpawnPoint;
         }
@@ -52,8 +52,8 @@ public class BackgroundWave : MonoBehaviour
     void UpdateWaveBalance()
     {
         // Uses unscaled time so the bob keeps running while timeScale is 0 in the menus; the
-        // per-frame offset adds to position, so height drifts with frame rate.
-        var yVariation = direction * (waveMaxHeight * Mathf.Cos(Time.unscaledTime * waveSpeed));
+        // offset is scaled by the frame's time, so the height swings waveMaxHeight either way.
+        var yVariation = direction * (waveMaxHeight * waveSpeed * Mathf.Cos(Time.unscaledTime * waveSpeed)) * Time.unscaledDeltaTime;
         transform.position = new Vector3(transform.position.x, transform.position.y + yVariation, transform.position.z);
     }
 }

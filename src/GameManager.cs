@@ -69,8 +69,8 @@ public class GameManager : MonoBehaviour
         ResetButton.interactable = false;
         VictoryPanel.SetActive(true);
         ResetButton.gameObject.SetActive(false);
-        // The score is the child count of BoxHolder, so it counts crates not yet destroyed; a
-        // crate that fell but is still playing its sound still counts.
+        // The score counts the crates under BoxHolder still above the sea; a crate that fell is
+        // lost even while its sound still plays.
         roundScore = GetDeliveredBoxesCount();
         UpdateScoreField();
     }
@@ -94,10 +94,10 @@ public class GameManager : MonoBehaviour
 
     private void ResetBoxes()
     {
-        // With a full set of children the crates are reused in place; otherwise all are destroyed
+        // With a full set of held crates they are reused in place; otherwise all are destroyed
         // and a fresh full set is made. BoxPositions must hold at least BOXES_MAXIMUM_AMOUNT
         // entries.
-        if (this.BoxHolder.transform.childCount >= BOXES_MAXIMUM_AMOUNT)
+        if (GetDeliveredBoxesCount() >= BOXES_MAXIMUM_AMOUNT)
         {
             var i = 0;
             var random = BoxHolder.GetComponent<BoxHolder>().BoxPositions;
@@ -175,7 +175,15 @@ public class GameManager : MonoBehaviour
 
     public int GetDeliveredBoxesCount()
     {
-        return BoxHolder.transform.childCount;
+        var count = 0;
+        foreach (Transform t in BoxHolder.transform)
+        {
+            if (t.position.y > 0)
+            {
+                count++;
+            }
+        }
+        return count;
     }
 
     public void UpdateScoreField()

@@ -203,13 +203,15 @@ public class GameTests
         Assert.True(top > y && chunk.position.y < top);
 
         var boatX = scene.Boat.transform.position.x;
-        chunk.position = new Vector3(boatX - 48, y, 0);
-        Engine.Step(Frame);
-        Assert.Equal(boatX - 48 + 5 * 23.64f, chunk.position.x, 0.05);
-
-        chunk.position = new Vector3(boatX + 48, y, 0);
-        Engine.Step(Frame);
-        Assert.Equal(boatX + 48 - 5 * 23.64f, chunk.position.x, 0.05);
+        foreach (var (from, to) in new[] { (-48f, -48f), (-72f, -72 + 5 * 23.64f), (72f, 72 - 5 * 23.64f) })
+        {
+            chunk.position = new Vector3(boatX + from, y, 0);
+            for (var frame = 0; frame < 3; frame++)
+            {
+                Engine.Step(Frame);
+                Assert.Equal(boatX + to, chunk.position.x, 0.05);
+            }
+        }
     }
 
     [Fact]
@@ -276,6 +278,12 @@ public class GameTests
         var rebuilt = game.BoxHolder.transform.Cast<Transform>().ToList();
         Assert.Equal(positions, rebuilt.Select(c => c.position));
         Assert.True(crates.All(crate => crate == null));
+
+        rebuilt[2].position = new Vector3(0, -1, 0);
+        Engine.Step(Frame);
+        game.ResetGame();
+        Run(1.1f);
+        Assert.Equal(positions, game.BoxHolder.transform.Cast<Transform>().Select(c => c.position));
     }
 
     [Fact]

@@ -14,6 +14,8 @@ namespace UnityEngine
         public static float deltaTime { get; internal set; }
 
         public static float unscaledTime { get; internal set; }
+
+        public static float unscaledDeltaTime { get; internal set; }
     }
 
     public static class Input

@@ -176,7 +176,7 @@ namespace UnityEngine
             touching.Clear();
             Input.axes.Clear();
             Time.timeScale = 1;
-            Time.time = Time.deltaTime = Time.unscaledTime = 0;
+            Time.time = Time.deltaTime = Time.unscaledTime = Time.unscaledDeltaTime = 0;
         }
 
         /// <summary>
@@ -186,7 +186,7 @@ namespace UnityEngine
         {
             Time.deltaTime = deltaTime * Time.timeScale;
             Time.time += Time.deltaTime;
-            Time.unscaledTime += deltaTime;
+            Time.unscaledTime += Time.unscaledDeltaTime = deltaTime;
             foreach (var script in Live<MonoBehaviour>().Where(s => s.stage == 0))
             {
                 script.stage = 1;
