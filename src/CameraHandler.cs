@@ -26,9 +26,6 @@ public class CameraHandler : MonoBehaviour
 
     public void FollowTarget()
     {
-        Vector3 diff = cameraTarget.transform.position - transform.position; 
-        Vector3 end = Vector3.zero * diff.magnitude;
-
         // Only x follows the target; y and z stay put. With factor 2*deltaTime the camera closes
         // about 3% of the gap per frame at 60 fps, and stops while timeScale is 0.
         transform.position = Vector3.Lerp(transform.position, new Vector3(cameraTarget.transform.position.x, transform.position.y, transform.position.z), 2 * Time.deltaTime);
