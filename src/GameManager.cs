@@ -100,12 +100,12 @@ public class GameManager : MonoBehaviour
         if (GetDeliveredBoxesCount() >= BOXES_MAXIMUM_AMOUNT)
         {
             var i = 0;
-            var random = BoxHolder.GetComponent<BoxHolder>().BoxPositions;
+            var boxPositions = BoxHolder.GetComponent<BoxHolder>().BoxPositions;
             foreach (Transform t in this.BoxHolder.transform)
             {
                 t.gameObject.SetActive(true);
                 t.gameObject.GetComponent<Rigidbody2D>().velocity = Vector3.zero;
-                t.gameObject.transform.position = random[i];
+                t.gameObject.transform.position = boxPositions[i];
                 t.gameObject.transform.rotation = Quaternion.identity;
                 Debug.Log(t.gameObject.name + " " + t.gameObject.transform.position);
                 i++;
@@ -124,16 +124,15 @@ public class GameManager : MonoBehaviour
 
             for (int x = 0; x < currentBoxes.Count; x++)
             {
-                var b = currentBoxes[x];
-                Destroy(b);
+                Destroy(currentBoxes[x]);
             }
-            var random = BoxHolder.GetComponent<BoxHolder>().BoxPositions;
+            var boxPositions = BoxHolder.GetComponent<BoxHolder>().BoxPositions;
 
             // Destroy is deferred to end of frame, so the old crates still exist under BoxHolder
             // while the new ones are added.
             for (int x = 0; x < BOXES_MAXIMUM_AMOUNT; x++)
             {
-                var b = Instantiate(BoxPrefab, random[x], Quaternion.identity, this.BoxHolder.transform);
+                var b = Instantiate(BoxPrefab, boxPositions[x], Quaternion.identity, this.BoxHolder.transform);
                 b.name = "Box " + x;
             }
         }
@@ -160,9 +159,8 @@ public class GameManager : MonoBehaviour
         // count of live waves starts the next round at zero.
         for (int x = 0; x < currentWaves.Count; x++)
         {
-            var b = currentWaves[x];
             WaveSpawner.GetComponent<WaveSpawner>().NotifyWaveDestruction();
-            Destroy(b);
+            Destroy(currentWaves[x]);
         }
 
         WaveSpawner.SetActive(false);
