@@ -14,7 +14,7 @@ public class WaveObstacle : MonoBehaviour
 
     public float maximumHeight;
 
-    private float currentLifeSpan;
+    private float bornTime;
 
     Vector3 bornPosition;
     Vector3 finalPosition;
@@ -22,7 +22,7 @@ public class WaveObstacle : MonoBehaviour
     // Start is called before the first frame update
     void Start()
     {
-        currentLifeSpan = Time.time;
+        bornTime = Time.time;
         bornPosition = this.transform.position;
         finalPosition = bornPosition + new Vector3(0, -1, 0);
     }
@@ -39,7 +39,7 @@ public class WaveObstacle : MonoBehaviour
     {
         // A wave is removed only after lifeSpan seconds and once it has sunk to within 0.3 of one
         // unit below its spawn height.
-        if (Time.time - currentLifeSpan >= lifeSpan)
+        if (Time.time - bornTime >= lifeSpan)
         {
             if (transform.position.y <= finalPosition.y+0.3f)
             {
