@@ -45,9 +45,9 @@ public class WaveSpawner : MonoBehaviour
 
     void SpawnWave()
     {
-        var wave = Random.Range(0, wavePrefabs.Length);
+        var waveIndex = Random.Range(0, wavePrefabs.Length);
 
-        var go = Instantiate(wavePrefabs[wave], this.transform);
+        var go = Instantiate(wavePrefabs[waveIndex], this.transform);
         go.GetComponent<WaveObstacle>().SetCreator(this);
         // Spawns spawnRange units right of the camera, keeping the prefab's own height.
         go.transform.position = new Vector3(CameraHandler.Instance.transform.position.x + spawnRange, go.transform.position.y, 0);
