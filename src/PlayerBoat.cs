@@ -17,7 +17,7 @@ public class PlayerBoat : MonoBehaviour
 
     bool balancing = false;
 
-    bool controller = false;
+    bool controllersEnabled = false;
 
     public bool touchingObstacleWave = false;
 
@@ -43,7 +43,7 @@ public class PlayerBoat : MonoBehaviour
 
     public void ProcessPlayerInput()
     {
-        if (!controller)
+        if (!controllersEnabled)
             return;
 
         var horizontalInput = Input.GetAxis("Horizontal");
@@ -78,6 +78,6 @@ public class PlayerBoat : MonoBehaviour
 
     public void EnableControllers(bool value)
     {
-        this.controller = value;
+        this.controllersEnabled = value;
     }
 }
